@@ -1182,6 +1182,10 @@ namespace SkyDiver
             {
                 this.pteron.reset();
             }
+            if (this.pteron2 != null)
+            {
+                this.pteron2.reset();
+            }
             this.centerPoints = 0;
             this.heightPoints = 0;
             this.worldPoints = 0;
