@@ -20,6 +20,17 @@ namespace GameStateManagement
         public readonly List<GestureSample> Gestures = new List<GestureSample>();
 
         /// <summary>
+        /// True on the frame the phone's Back button goes down, and not while it stays held. The
+        /// keyboard's Escape key or a game pad's Back button stands in for it.
+        /// </summary>
+        public bool BackPressed;
+
+        /// <summary>
+        /// Whether the Back stand-in was held last frame.
+        /// </summary>
+        bool backDown;
+
+        /// <summary>
         /// Whether the mouse button was held last frame.
         /// </summary>
         bool mouseDown;
@@ -27,6 +38,10 @@ namespace GameStateManagement
         public void Update()
         {
             Gestures.Clear();
+            bool back = Keyboard.GetState().IsKeyDown(Keys.Escape)
+                        || GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed;
+            BackPressed = back && !backDown;
+            backDown = back;
             if (TouchPanel.GetCapabilities().IsConnected)
             {
                 TouchState = TouchPanel.GetState();

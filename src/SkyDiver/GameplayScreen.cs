@@ -850,8 +850,8 @@ namespace SkyDiver
             }
             this.fingerDownPast = this.fingerDown;
             this.fingerUpPast = this.fingerUp;
-            // GamePad back
-            if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
+            // Back: Escape or a game pad's Back button, once a press
+            if (input.BackPressed)
             {
                 if (this.state!=GameState.MENU
                     &&

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using GameStateManagement;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -189,6 +190,49 @@ namespace SkyDiver.Tests
                     worlds.Add(GameHarness.Field<int>(screen, "world"));
                 }
                 Assert.Equal(new[] { 2, 3, 1 }, worlds);
+            }
+        }
+
+        /// <summary>
+        /// The phone's Back button pressed on this frame, handed to the top screen as the manager
+        /// hands its input, and one frame more.
+        /// </summary>
+        static void Back(GameHarness harness)
+        {
+            InputState input = new InputState();
+            input.BackPressed = true;
+            harness.Top.HandleInput(input);
+            harness.Frames(1);
+        }
+
+        [Fact]
+        public void BackLeavesARunForTheMenuAndStepsBackFromCredits()
+        {
+            using (GameHarness harness = new GameHarness())
+            {
+                GameplayScreen screen = harness.SkipSplash();
+                Tap(harness, NewGame);
+                Tap(harness, new Vector2(240, 400));
+                harness.Frames(10);
+                Tap(harness, new Vector2(240, 400));
+                Assert.Equal("JUMPING", State(screen));
+                Back(harness);
+                Assert.Equal("MENU", State(screen));
+                Assert.True(GameHarness.Field<List<Button>>(screen, "buttonListMenu")[1].Visible);
+                string[] saved = GameHarness.ReadFile("state").Split('\n');
+                Assert.Equal("1", saved[0].Trim());
+                Assert.Equal(GameHarness.Field<int>(screen, "lives").ToString(), saved[2].Trim());
+
+                Tap(harness, Info);
+                Tap(harness, new Vector2(240, 90));
+                Assert.Equal("CREDITS", State(screen));
+                Back(harness);
+                Assert.Equal("INFO", State(screen));
+                Back(harness);
+                Assert.Equal("MENU", State(screen));
+                harness.Frames(2);
+                Assert.Equal("MENU", State(screen));
+                Assert.Same(screen, Assert.Single(harness.Screens));
             }
         }
 
