@@ -101,7 +101,6 @@ namespace GameStateManagement
         public virtual void Update(MenuScreen screen, bool isSelected,
                                                    GameTime gameTime)
         {
-            isSelected = false;
             // When the menu selection changes, entries gradually fade between
             // their selected and deselected appearance, rather than instantly
             // popping to the new state.
@@ -120,7 +119,6 @@ namespace GameStateManagement
         public virtual void Draw(MenuScreen screen, bool isSelected,
                                                  GameTime gameTime)
         {
-            isSelected = false;
             // Draw the selected entry in white, otherwise yellow.
             Color color = isSelected ? Color.White : Color.Yellow;
 

@@ -87,7 +87,6 @@ namespace Particles
             phase = initialphase;
 
             IsDead = false;
-            type = Particle2DType.Gravity;
 
         }
 

@@ -1278,6 +1278,11 @@ namespace SkyDiver
                 {
                     this.highScore = this.score;
                 }
+                // Finishing the game unlocks every world in the picker.
+                if (this.world > this.bestWorld)
+                {
+                    this.bestWorld = this.world;
+                }
                 guardarFichero();
                 gameFinished = true;
                 
@@ -1547,6 +1552,11 @@ namespace SkyDiver
         private void guardarEstado()
         {
             previousLevel = level;
+            // A jump already begun starts again on resume, and Start counts it in the row again.
+            if (this.state == GameState.ON_PLANE || this.state == GameState.JUMPING)
+            {
+                this.multiplier--;
+            }
             StreamWriter writer = new StreamWriter(new IsolatedStorageFileStream("state", FileMode.Create, this.myStore));
             writer.WriteLine(this.level.ToString());
             writer.WriteLine(this.score.ToString());
@@ -1696,6 +1706,7 @@ namespace SkyDiver
                         default:
                             break;
                     }
+                    this.pressedButton = null;
                 }
                 else
                 {
@@ -1761,6 +1772,7 @@ namespace SkyDiver
                         default:
                             break;
                     }
+                    this.pressedButton = null;
                 }
                 else
                 {
@@ -1843,6 +1855,7 @@ namespace SkyDiver
                         default:
                             break;
                     }
+                    this.pressedButton = null;
                 }
                 else
                 {

@@ -65,6 +65,19 @@ namespace SkyDiver.Tests
                     }
                     Assert.True(inPlay > 0 && inQuit > 0);
                     Assert.Equal(0, elsewhere);
+
+                    // A selected entry fades in to its pulse and is drawn in white.
+                    play.Update(menu, true, new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.5)));
+                    Assert.Equal(1f, GameHarness.Field<float>(play, "selectionFade"));
+                    device.SetRenderTarget(target);
+                    device.Clear(Color.Transparent);
+                    harness.Manager.SpriteBatch.Begin();
+                    play.Draw(menu, true, new GameTime());
+                    harness.Manager.SpriteBatch.End();
+                    device.SetRenderTarget(null);
+                    target.GetData(pixels);
+                    Assert.Contains(pixels, pixel => pixel.R > 200 && pixel.G > 200 && pixel.B > 200);
+                    Assert.DoesNotContain(pixels, pixel => pixel.R > 200 && pixel.G > 200 && pixel.B < 50);
                 }
             }
         }

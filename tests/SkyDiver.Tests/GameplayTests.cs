@@ -222,6 +222,8 @@ namespace SkyDiver.Tests
                 string[] saved = GameHarness.ReadFile("state").Split('\n');
                 Assert.Equal("1", saved[0].Trim());
                 Assert.Equal(GameHarness.Field<int>(screen, "lives").ToString(), saved[2].Trim());
+                // The jump that was left is not yet one in a row.
+                Assert.Equal("0", saved[4].Trim());
 
                 Tap(harness, Info);
                 Tap(harness, new Vector2(240, 90));
@@ -233,6 +235,24 @@ namespace SkyDiver.Tests
                 harness.Frames(2);
                 Assert.Equal("MENU", State(screen));
                 Assert.Same(screen, Assert.Single(harness.Screens));
+                Tap(harness, ContinueGame);
+                Assert.Equal(1, GameHarness.Field<int>(screen, "multiplier"));
+            }
+        }
+
+        [Fact]
+        public void FinishingTheLastLevelUnlocksEveryWorld()
+        {
+            // Level 45 with its three landings made, left while the last result showed.
+            using (GameHarness harness = new GameHarness(null, "45\n0\n3\n3\n1\n"))
+            {
+                GameplayScreen screen = harness.SkipSplash();
+                Tap(harness, ContinueGame);
+                Assert.True(GameHarness.Field<bool>(screen, "gameFinished"));
+                Assert.Equal("10", GameHarness.ReadFile("record").Split('\n')[1].Trim());
+                Back(harness);
+                Tap(harness, NewGame);
+                Assert.Equal("NEW_GAME", State(screen));
             }
         }
 

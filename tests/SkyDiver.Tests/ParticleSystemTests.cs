@@ -45,6 +45,15 @@ namespace SkyDiver.Tests
                     system.Update(frame);
                 }
                 Assert.All(particles, particle => Assert.True(particle.IsDead));
+
+                // An attracted particle heads for its objective, whatever its acceleration.
+                Particle2D attracted = particles[0];
+                attracted.Initialize(Particle2DType.Atraction, Vector2.Zero, Vector2.Zero, new Vector2(100, 0), 1000, new Vector2(0, 1),
+                                     1, 1, Color.Red, Color.Red, 0, 0, 1000, 0, 0, 0);
+                attracted.Update(frame);
+                Vector2 moved = GameHarness.Field<Vector2>(attracted, "position");
+                Assert.True(moved.X > 0);
+                Assert.Equal(0, moved.Y);
             }
         }
     }
