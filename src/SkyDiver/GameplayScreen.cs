@@ -1644,7 +1644,7 @@ namespace SkyDiver
             if (input.TouchState.LongCount()>0)
             {
                 this.lastTouchPosition=input.TouchState.Last().Position;
-                if (this.pressedButton==null)
+                if (this.pressedButton==null && !this.fingerDownPast)
                 {
                     foreach (var button in buttonListMenu)
                     {

@@ -125,15 +125,18 @@ namespace SkyDiver.Tests
         }
 
         /// <summary>
-        /// A finger down at the point for one frame, lifted on the next, and one frame more with
-        /// no finger, as between two real taps.
+        /// A finger down at the point for the frames given (one unless told), lifted on the next,
+        /// and one frame more with no finger, as between two real taps.
         /// </summary>
-        public void Tap(float x, float y)
+        public void Tap(float x, float y, int framesDown = 1)
         {
             InputState input = new InputState();
             input.TouchState = new TouchCollection(new TouchLocation[] { new TouchLocation(1, TouchLocationState.Pressed, new Vector2(x, y)) });
             input.Gestures.Add(new GestureSample(GestureType.Tap, TimeSpan.Zero, new Vector2(x, y), Vector2.Zero, Vector2.Zero, Vector2.Zero));
-            Top.HandleInput(input);
+            for (int i = 0; i < framesDown; i++)
+            {
+                Top.HandleInput(input);
+            }
             Frames(2);
         }
 

@@ -119,7 +119,10 @@ namespace SkyDiver.Tests
                 Assert.True(Diver(screen).isSpatted);
                 Assert.Equal("GAME_OVER", State(screen));
                 Assert.Equal(new[] { "500", "2", "1" }, GameHarness.ReadFile("record").Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries));
-                Dismiss(harness);
+                // A real tap keeps the finger down for several frames; where it lifts, on NEW
+                // GAME's place, the menu that GAME OVER gives way to stays.
+                harness.Frames(35);
+                harness.Tap(NewGame.X, NewGame.Y, 4);
                 Assert.Equal("MENU", State(screen));
             }
         }
