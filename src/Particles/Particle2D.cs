@@ -138,7 +138,7 @@ namespace Particles
                         acceleration.Normalize();
                         // The pull grows with the square of the distance. For example, atraction
                         // 1000 at distance 100 gives 1e-6 * 10000 = 0.01 px/ms².
-                        acceleration *= (atraction/1000000000) * (float)(distance * distance);
+                        acceleration *= (atraction/1000000000) * distance * distance;
                         speed = speed + acceleration * gameTime.ElapsedGameTime.Milliseconds;
                         position = position + speed * gameTime.ElapsedGameTime.Milliseconds;
                         break;
@@ -149,7 +149,7 @@ namespace Particles
                 }
 
                 // This fraction runs from 0 up to just below 1 while the particle is alive.
-                float percentage = (float)actualTime / (float)timeout;
+                float percentage = (float)actualTime / timeout;
 
                 float actualScale;
                 linearInterpolation(scale1, scale2, percentage, out actualScale);

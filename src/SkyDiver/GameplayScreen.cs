@@ -209,13 +209,13 @@ namespace SkyDiver
         {
             this.logo = Load<Texture2D> ("Textures/logoJuego");
             this.diverTexture = Load<Texture2D>("Textures/skydiver");
-            this.diver = new Diver((SkyDiverGame)ScreenManager.Game, ScreenManager.SpriteBatch,
+            this.diver = new Diver(ScreenManager.Game, ScreenManager.SpriteBatch,
                                     diverTexture,
                                     Load<Texture2D>("Textures/paracaidas"),
                                     Load<Texture2D>("Textures/cuadradoBlanco"));
             this.diver.planePosition = planePos;
             this.diver.wind = wind;
-            this.shark = new Shark((SkyDiverGame)ScreenManager.Game, ScreenManager.SpriteBatch,
+            this.shark = new Shark(ScreenManager.Game, ScreenManager.SpriteBatch,
                                     Load<Texture2D>("Textures/tiburon"));
 
             this.textureSpikes = Load<Texture2D>("Textures/Pinchos");
@@ -223,9 +223,9 @@ namespace SkyDiver
             this.floorTexture = Load<Texture2D>("Textures/suelo");
 
             this.texturePteron = Load<Texture2D>("Textures/terodactilo");
-            this.pteron = new Pteron((SkyDiverGame)ScreenManager.Game, ScreenManager.SpriteBatch,
+            this.pteron = new Pteron(ScreenManager.Game, ScreenManager.SpriteBatch,
                                      texturePteron,370,wind);
-            this.pteron2 = new Pteron2((SkyDiverGame)ScreenManager.Game,ScreenManager.SpriteBatch,
+            this.pteron2 = new Pteron2(ScreenManager.Game,ScreenManager.SpriteBatch,
                                       texturePteron,370,wind);
             this.cloudTexture1 = Load<Texture2D>("Textures/nube1");
             this.cloudTexture2 = Load<Texture2D>("Textures/nube2");
@@ -262,13 +262,13 @@ namespace SkyDiver
                     cloudTexture = cloudTexture4;
                     transparency = 1;
                 }
-                Nube tmpCloud = new Nube((SkyDiverGame)ScreenManager.Game, ScreenManager.SpriteBatch,
+                Nube tmpCloud = new Nube(ScreenManager.Game, ScreenManager.SpriteBatch,
                                          cloudTexture, cloudPointPos, CloudColor,wind,transparency);
                 clouds.Add(tmpCloud);
             }
             this.cuadradoBlanco = Load<Texture2D>("Textures/cuadradoBlanco");
 
-            this.salpicadura = new Particles.ParticleSystem((SkyDiverGame)ScreenManager.Game, ScreenManager.SpriteBatch,
+            this.salpicadura = new Particles.ParticleSystem(ScreenManager.Game, ScreenManager.SpriteBatch,
                                     Load<Texture2D>("Particles/square"));
             this.salpicadura.LoadXML("Content/Particles/salpicadurasangre.xml");
             this.salpicadura.Initialize();
@@ -324,7 +324,6 @@ namespace SkyDiver
 
         public override void Draw(GameTime gameTime)
         {
-            double secondsPerFrame = gameTime.ElapsedGameTime.TotalSeconds;
             this.ScreenManager.SpriteBatch.Begin();
             this.DrawBackground();
             foreach (Nube cloud in this.clouds)
@@ -1236,7 +1235,7 @@ namespace SkyDiver
                 position.X -= offset;
             }
             ScreenManager.SpriteBatch.DrawString(font, text, new Vector2(position.X + 2, position.Y + 2), Color.Black);
-            ScreenManager.SpriteBatch.DrawString(font, text, position, color);;
+            ScreenManager.SpriteBatch.DrawString(font, text, position, color);
         }
         private void DrawString(SpriteFont font, string text, Vector2 position, Color color,float fontScale)
         {
